@@ -1,0 +1,9 @@
+namespace Class_Digger_WPF {
+    
+    
+    /// <summary>
+    /// App
+    /// </summary>
+    public partial class App : System.Windows.Application {
+    }
+}
