@@ -36,7 +36,7 @@ namespace Class_Digger_PC
             {
                 if (file.Substring(file.LastIndexOf('.') + 1).ToLower().Equals("jar"))
                 {
-                    jarList.Items.Add(file.Substring(1+file.LastIndexOf("\\")));
+                    jarList.Items.Add(file.Substring(1+file.LastIndexOf(Path.DirectorySeparatorChar)));
                     jar.Add(file);
                 }
             }
@@ -54,7 +54,7 @@ namespace Class_Digger_PC
             {
                 if (file.Substring(file.LastIndexOf('.') + 1).ToLower().Equals("zip") && checkZip(file))
                 {
-                    pluginList.Items.Add(file.Substring(1+file.LastIndexOf("\\")));
+                    pluginList.Items.Add(file.Substring(1+file.LastIndexOf(Path.DirectorySeparatorChar)));
                     plg.Add(file);
                 }
             }
@@ -119,8 +119,8 @@ namespace Class_Digger_PC
         {
             try
             {
-                string filename = strfile.Substring(1+strfile.LastIndexOf("\\"));
-                string path = strfile.Substring(0, strfile.LastIndexOf("\\")) + "\\" + filename.Substring(0, filename.LastIndexOf("."));
+                string filename = strfile.Substring(1+strfile.LastIndexOf(Path.DirectorySeparatorChar));
+                string path = strfile.Substring(0, strfile.LastIndexOf(Path.DirectorySeparatorChar)) + "\\" + filename.Substring(0, filename.LastIndexOf("."));
 
                 if (!Directory.Exists(path)) Directory.CreateDirectory(path);
                 
@@ -183,8 +183,8 @@ namespace Class_Digger_PC
         {
             try
             {
-                string filename = strfile.Substring(1+strfile.LastIndexOf("\\"));
-                string path = strfile.Substring(0, strfile.LastIndexOf("\\")) + "\\"
+                string filename = strfile.Substring(1+strfile.LastIndexOf(Path.DirectorySeparatorChar));
+                string path = strfile.Substring(0, strfile.LastIndexOf(Path.DirectorySeparatorChar)) + "\\"
                         + filename.Substring(0, filename.LastIndexOf("."));
 
                 if (!Directory.Exists(path)) Directory.CreateDirectory(path);
@@ -255,7 +255,7 @@ namespace Class_Digger_PC
                         zip.ExtractZip(zipplg, path+"_"+i, "");
                         DirectoryCopy(path, path+"_"+i, true);
 
-                        string outsspath = strfile.Substring(0, strfile.LastIndexOf("\\")) + "\\ssjar_out\\";
+                        string outsspath = strfile.Substring(0, strfile.LastIndexOf(Path.DirectorySeparatorChar)) + "\\ssjar_out\\";
                         if (!Directory.Exists(outsspath)) Directory.CreateDirectory(outsspath);
 
                         zip.CreateZip(outsspath + filename.Substring(0, filename.LastIndexOf("."))+"_"+i+".jar", 
@@ -339,7 +339,7 @@ namespace Class_Digger_PC
         {
             try
             {
-                string root = Path.GetFullPath(basePath.Replace('/', '\\')).TrimEnd('\\') + "\\";
+                string root = Path.GetFullPath(basePath.Replace('/', '\\')).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                 string full = Path.GetFullPath(target.Replace('/', '\\'));
                 return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
             }
@@ -386,7 +386,7 @@ namespace Class_Digger_PC
                 ifl = 0;
                 ifi = 0;
                 byte[] zamena = new byte[]{
-										99,111,109,47,97,110,110,105,109,111,110,47,67,97,110,118,97,122//com.cytator.Canvaz
+										99,111,109,47,99,121,116,97,116,111,114,47,67,97,110,118,97,122//com.cytator.Canvaz
 								};
                 byte[] poisk = new byte[]{
 										106,97,118,97,120,47,109,105,99,114,111,101,100,105,116,105,111,110,47,108,99,100,117,105,47,67,97,110,118,97,115//javax.microedition.lcdui.Canvas
