@@ -78,7 +78,10 @@ namespace Class_Digger_PC.Tests
             ListBox pluginList = (ListBox)Field("pluginList");
             Button button = (Button)Field("button");
 
-            Assert.Equal(icon.Size, form.Icon.Size);
+            MemoryStream expected = new MemoryStream(), actual = new MemoryStream();
+            icon.Save(expected);
+            form.Icon.Save(actual);
+            Assert.Equal(expected.ToArray(), actual.ToArray());
             Assert.Equal("Перетащите jar-файл", jarList.Items[0]);
             Assert.Equal("Перетащите zip-архив со скриншоттером", pluginList.Items[0]);
             Assert.Equal("Преобразовать", button.Text);
