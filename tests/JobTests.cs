@@ -174,6 +174,9 @@ namespace Class_Digger_PC.Tests
             string plain = Zip("plain.jar", "g/B.class", "plain");
             Drop("jarList_Drop", game, old, plain);
             Drop("pluginList_Drop", Zip("ss.zip", "com/cytator/Canvaz.class", "canvaz"));
+            string mine = Path.Combine(dir, "game", "mine.txt");
+            Directory.CreateDirectory(Path.GetDirectoryName(mine));
+            File.WriteAllText(mine, "user's own file");
 
             Call("button_Click", EventArgs.Empty);
 
@@ -188,7 +191,8 @@ namespace Class_Digger_PC.Tests
             using (ZipFile jar = new ZipFile(Path.Combine(dir, "ssjar_out", "old_1.jar")))
                 Assert.Equal("Manifest-Version: 1.0\nMIDlet-Name: G\nMIDlet-Vendor: V\n" + line + "\n", Read(jar, "META-INF/MANIFEST.MF").Replace("\r", ""));
             Assert.Equal(new[] { "game_1.jar", "old_1.jar" }, Directory.GetFiles(Path.Combine(dir, "ssjar_out")).Select(Path.GetFileName).OrderBy(n => n));
-            Assert.Equal(new[] { "ssjar_out" }, Directory.GetDirectories(dir).Select(Path.GetFileName));
+            Assert.Equal(new[] { "game", "ssjar_out" }, Directory.GetDirectories(dir).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal(new[] { mine }, Directory.GetFiles(Path.Combine(dir, "game"), "*", SearchOption.AllDirectories));
             Assert.Single(((ListBox)Field("jarList")).Items);
         }
     }

@@ -107,8 +107,12 @@ namespace Class_Digger_WPF {
         /// Проверяет архив на наличие нужного плагина
         /// </summary>
         private bool checkZip(string strfile) {
-            ICSharpCode.SharpZipLib.Zip.ZipFile zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(strfile);
-            return zip.FindEntry("com/cytator/Canvaz.class", false) >= 0;
+            try {
+                using(ICSharpCode.SharpZipLib.Zip.ZipFile zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(strfile))
+                return zip.FindEntry("com/cytator/Canvaz.class", false) >= 0;
+            } catch(System.Exception) {
+                return false;
+            }
         }
         
         private void jarProcess(string strfile) {
@@ -118,7 +122,7 @@ namespace Class_Digger_WPF {
                 if(!System.IO.Directory.Exists(destdir)) {
                     System.IO.Directory.CreateDirectory(destdir);
                 }
-                System.IO.FileStream fis = System.IO.File.Open(strfile, System.IO.FileMode.Open);
+                using System.IO.FileStream fis = System.IO.File.Open(strfile, System.IO.FileMode.Open);
                 ICSharpCode.SharpZipLib.Zip.ZipInputStream zipInputStream = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(fis);
                 ICSharpCode.SharpZipLib.Zip.ZipEntry entry = null;
                 System.IO.FileStream fos = null;
@@ -164,14 +168,15 @@ namespace Class_Digger_WPF {
                     }
                 }
                 zipInputStream.Close();
-            } catch(System.Exception) {
+            } catch(System.Exception ex) {
+                System.Windows.MessageBox.Show(ex.Message);
             }
         }
         
         private void jarProcess(string strfile, System.Collections.ArrayList plg) {
             try {
                 string filename = strfile.Substring(1 + strfile.LastIndexOf("\\"));
-                string destdir = strfile.Substring(0, strfile.LastIndexOf("\\")) + "\\" + filename.Substring(0, filename.LastIndexOf("."));
+                string destdir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName());
                 string outputdir = strfile.Substring(0, strfile.LastIndexOf("\\")) + "\\ssjar_out\\";
                 if(!System.IO.Directory.Exists(destdir)) {
                     System.IO.Directory.CreateDirectory(destdir);
@@ -179,7 +184,7 @@ namespace Class_Digger_WPF {
                 ICSharpCode.SharpZipLib.Zip.FastZip fz = new ICSharpCode.SharpZipLib.Zip.FastZip();
                 fz.CreateEmptyDirectories = true;
                 fz.ExtractZip(strfile, destdir, "" );
-                System.IO.FileStream fis = System.IO.File.Open(strfile, System.IO.FileMode.Open);
+                using System.IO.FileStream fis = System.IO.File.Open(strfile, System.IO.FileMode.Open);
                 ICSharpCode.SharpZipLib.Zip.ZipInputStream zipInputStream = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(fis);
                 int edited = 0;
                 ICSharpCode.SharpZipLib.Zip.ZipEntry entry = null;
@@ -242,7 +247,8 @@ namespace Class_Digger_WPF {
                 }
                 // delete firstfolder
                 System.IO.Directory.Delete(destdir, true);
-            } catch(System.Exception) {
+            } catch(System.Exception ex) {
+                System.Windows.MessageBox.Show(ex.Message);
             }
         }
         
@@ -254,8 +260,7 @@ namespace Class_Digger_WPF {
             try {
                 string path2 = path + "\\META-INF\\MANIFEST.MF";
                 if(System.IO.File.Exists(path2)) {
-                    System.IO.StreamReader sr;
-                    sr = new System.IO.StreamReader(path2);
+                    using System.IO.StreamReader sr = new System.IO.StreamReader(path2);
                     System.Collections.ArrayList list = new System.Collections.ArrayList();
                     bool condition = true;
                     bool finded = false;
@@ -287,7 +292,8 @@ namespace Class_Digger_WPF {
                     sw.Flush();
                     sw.Close();
                 }
-            } catch(System.Exception) {
+            } catch(System.Exception ex) {
+                System.Windows.MessageBox.Show(ex.Message);
             }
         }
             
@@ -319,7 +325,7 @@ namespace Class_Digger_WPF {
                 int i = 0;
                 int pos = 0;
                 bool found = false;
-                for (i = 0; i < b.Length; i++) {
+                for (i = 0; i <= b.Length - key.Length; i++) {
                     int c = 0;
                     if (b[i] == key[0]) {
                         for (int j = 0; j < key.Length; j++) {
@@ -345,7 +351,7 @@ namespace Class_Digger_WPF {
 
                 byte[] value = {0x63, 0x6f, 0x6d, 0x2f, 0x63, 0x79, 0x74, 0x61, 0x74, 0x6f, 0x72, 0x2f, 0x43, 0x61, 0x6e, 0x76, 0x61, 0x7a};
                 byte[] remove = {0x6a, 0x61, 0x76, 0x61, 0x78, 0x2f, 0x6d, 0x69, 0x63, 0x72, 0x6f, 0x65, 0x64, 0x69, 0x74, 0x69, 0x6f, 0x6e, 0x2f, 0x6c, 0x63, 0x64, 0x75, 0x69, 0x2f, 0x43, 0x61, 0x6e, 0x76, 0x61, 0x73};
-                for (i = 0; i < b.Length; i++) {
+                for (i = 0; i <= b.Length - remove.Length; i++) {
                     int c = 0;
                     if (b[i] == remove[0]) {
                         for (int j = 0; j < remove.Length; j++) {
@@ -395,7 +401,7 @@ namespace Class_Digger_WPF {
             System.IO.FileInfo[] files = dir.GetFiles();
             foreach(System.IO.FileInfo file in files) {
                 string temppath = System.IO.Path.Combine(destDirName, file.Name);
-                file.CopyTo(temppath, false);
+                file.CopyTo(temppath, true);
             }
 
             // If copying subdirectories, copy them and their contents to new location.

@@ -110,9 +110,16 @@ namespace Class_Digger_PC
 
         private bool checkZip(string strfile)
         {
-            ZipFile zip = new ZipFile(strfile);
-            if (zip.FindEntry("com/cytator/Canvaz.class", false) >= 0) return true;
-            else return false;
+            try
+            {
+                using (ZipFile zip = new ZipFile(strfile))
+                if (zip.FindEntry("com/cytator/Canvaz.class", false) >= 0) return true;
+                else return false;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         private void jarProcess(string strfile)
@@ -124,7 +131,7 @@ namespace Class_Digger_PC
 
                 if (!Directory.Exists(path)) Directory.CreateDirectory(path);
                 
-                FileStream f_in = File.Open(strfile, FileMode.Open);
+                using FileStream f_in = File.Open(strfile, FileMode.Open);
                 ZipInputStream zip = new ZipInputStream(f_in);
 
                 ZipEntry time;
@@ -174,8 +181,9 @@ namespace Class_Digger_PC
                 }
                 zip.Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -184,8 +192,7 @@ namespace Class_Digger_PC
             try
             {
                 string filename = strfile.Substring(1+strfile.LastIndexOf(Path.DirectorySeparatorChar));
-                string path = strfile.Substring(0, strfile.LastIndexOf(Path.DirectorySeparatorChar)) + "\\"
-                        + filename.Substring(0, filename.LastIndexOf("."));
+                string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
                 if (!Directory.Exists(path)) Directory.CreateDirectory(path);
 
@@ -193,7 +200,7 @@ namespace Class_Digger_PC
                 zip.CreateEmptyDirectories = true;
                 zip.ExtractZip(strfile, path, "");
 
-                FileStream f_in = File.Open(strfile, FileMode.Open);
+                using FileStream f_in = File.Open(strfile, FileMode.Open);
                 ZipInputStream z = new ZipInputStream(f_in);
 
                 ZipEntry time;
@@ -267,8 +274,9 @@ namespace Class_Digger_PC
                 Directory.Delete(path, true);
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -278,7 +286,7 @@ namespace Class_Digger_PC
             {
                 string strmf=path+"\\META-INF\\MANIFEST.MF";
                 if (!File.Exists(strmf)) return;
-                StreamReader mf=new StreamReader(strmf);
+                using StreamReader mf=new StreamReader(strmf);
                 ArrayList arl=new ArrayList();
                 bool ok=true;
                 bool isfl=false;
@@ -312,8 +320,9 @@ namespace Class_Digger_PC
                 newmf.Flush();
                 newmf.Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -361,7 +370,7 @@ namespace Class_Digger_PC
                 int ifl = 0;
                 int ifi = 0;
                 bool ok = false;
-                for (int i=0;i<in1.Length;i++)
+                for (int i=0;i<=in1.Length-kP.Length;i++)
                 {
                     ifl=0;
                     if (in1[i]==kP[0])
@@ -391,7 +400,7 @@ namespace Class_Digger_PC
                 byte[] poisk = new byte[]{
 										106,97,118,97,120,47,109,105,99,114,111,101,100,105,116,105,111,110,47,108,99,100,117,105,47,67,97,110,118,97,115//javax.microedition.lcdui.Canvas
 								};
-                for (int i=0;i<in1.Length;i++)
+                for (int i=0;i<=in1.Length-poisk.Length;i++)
                 {
                     ifl=0;
                     if (in1[i]==poisk[0])
@@ -443,7 +452,7 @@ namespace Class_Digger_PC
         	foreach (FileInfo file in files)
             {
         		string temppath = Path.Combine(destDirName, file.Name);
-                file.CopyTo(temppath, false);
+                file.CopyTo(temppath, true);
             }
         	
             if (copySubDirs)
