@@ -177,6 +177,7 @@ namespace Class_Digger_PC.Tests
             string mine = Path.Combine(dir, "game", "mine.txt");
             Directory.CreateDirectory(Path.GetDirectoryName(mine));
             File.WriteAllText(mine, "user's own file");
+            string[] temp = Directory.GetDirectories(Path.GetTempPath());
 
             Call("button_Click", EventArgs.Empty);
 
@@ -193,6 +194,7 @@ namespace Class_Digger_PC.Tests
             Assert.Equal(new[] { "game_1.jar", "old_1.jar" }, Directory.GetFiles(Path.Combine(dir, "ssjar_out")).Select(Path.GetFileName).OrderBy(n => n));
             Assert.Equal(new[] { "game", "ssjar_out" }, Directory.GetDirectories(dir).Select(Path.GetFileName).OrderBy(n => n));
             Assert.Equal(new[] { mine }, Directory.GetFiles(Path.Combine(dir, "game"), "*", SearchOption.AllDirectories));
+            Assert.Equal(temp.OrderBy(n => n), Directory.GetDirectories(Path.GetTempPath()).OrderBy(n => n));
             Assert.Single(((ListBox)Field("jarList")).Items);
         }
     }
