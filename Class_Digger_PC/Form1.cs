@@ -134,12 +134,12 @@ namespace Class_Digger_PC
                 using FileStream f_in = File.Open(strfile, FileMode.Open);
                 ZipInputStream zip = new ZipInputStream(f_in);
 
-                ZipEntry time;
+                ZipEntry entry;
                 FileStream f_out = null;
-                while ((time = zip.GetNextEntry()) != null)
+                while ((entry = zip.GetNextEntry()) != null)
                 {
-                    if (time.IsDirectory) continue;
-                    string name = time.Name;
+                    if (entry.IsDirectory) continue;
+                    string name = entry.Name;
                     if (name.EndsWith(".class"))
                     {
                         //read
@@ -203,13 +203,13 @@ namespace Class_Digger_PC
                 using FileStream f_in = File.Open(strfile, FileMode.Open);
                 ZipInputStream z = new ZipInputStream(f_in);
 
-                ZipEntry time;
+                ZipEntry entry;
                 FileStream f_out = null;
                 int num = 0;
-                while ((time = z.GetNextEntry()) != null)
+                while ((entry = z.GetNextEntry()) != null)
                 {
-                    if (time.IsDirectory) continue;
-                    string name = time.Name;
+                    if (entry.IsDirectory) continue;
+                    string name = entry.Name;
                     if (name.EndsWith(".class"))
                     {
                         //read
@@ -335,8 +335,7 @@ namespace Class_Digger_PC
                     if(!Directory.Exists(path.Replace('/','\\')))Directory.CreateDirectory(path.Replace('/','\\'));
                     return null;
                 }
-                FileStream fourrr = File.Open(path.Replace('/','\\'), FileMode.Create);
-                return fourrr;
+                return File.Open(path.Replace('/','\\'), FileMode.Create);
             }
             catch(Exception)
             {
@@ -416,12 +415,12 @@ namespace Class_Digger_PC
                         ifi=i;
                         try
                         {
-                            byte[] out88=new byte[in1.Length-13];
-                            for(int n=0;n<ifi-1;n++)out88[n]=in1[n];
-                            out88[ifi-1]=(byte)18;
-                            for(int n=0;n<zamena.Length;n++)out88[ifi+n]=zamena[n];
-                            for(int n=0;n<in1.Length-i-poisk.Length;n++)out88[ifi+n+zamena.Length]=in1[ifi+poisk.Length+n];
-                            return out88;
+                            byte[] replaced=new byte[in1.Length-13];
+                            for(int n=0;n<ifi-1;n++)replaced[n]=in1[n];
+                            replaced[ifi-1]=(byte)18;
+                            for(int n=0;n<zamena.Length;n++)replaced[ifi+n]=zamena[n];
+                            for(int n=0;n<in1.Length-i-poisk.Length;n++)replaced[ifi+n+zamena.Length]=in1[ifi+poisk.Length+n];
+                            return replaced;
                         }
                         catch (Exception ex)
                         {
