@@ -150,12 +150,9 @@ namespace Class_Digger_PC
                         {
                             mem.Write(buffer, 0, size);
                         }
-                        buffer = mem.GetBuffer();
-                        size = (int)mem.Length;
                         mem.Position = 0;
                         BinaryReader dis = new BinaryReader(mem);
-                        byte[] buf = null;
-                        buf = isIn(dis);
+                        byte[] buf = isIn(dis);
                         dis.Close();
                         mem.Close();
                         if (buf != null && isInside(path, path + "/" + name))
@@ -220,12 +217,9 @@ namespace Class_Digger_PC
                         {
                             mem.Write(buffer, 0, size);
                         }
-                        buffer = mem.GetBuffer();
-                        size = (int)mem.Length;
                         mem.Position = 0;
                         BinaryReader dis = new BinaryReader(mem);
-                        byte[] buf = null;
-                        buf = isIn(dis);
+                        byte[] buf = isIn(dis);
                         dis.Close();
                         mem.Close();
                         if (buf != null && isInside(path, path + "/" + name))
@@ -415,9 +409,9 @@ namespace Class_Digger_PC
                         ifi=i;
                         try
                         {
-                            byte[] replaced=new byte[in1.Length-13];
+                            byte[] replaced=new byte[in1.Length-(poisk.Length-zamena.Length)];
                             for(int n=0;n<ifi-1;n++)replaced[n]=in1[n];
-                            replaced[ifi-1]=(byte)18;
+                            replaced[ifi-1]=(byte)zamena.Length;
                             for(int n=0;n<zamena.Length;n++)replaced[ifi+n]=zamena[n];
                             for(int n=0;n<in1.Length-i-poisk.Length;n++)replaced[ifi+n+zamena.Length]=in1[ifi+poisk.Length+n];
                             return replaced;

@@ -136,17 +136,11 @@ namespace Class_Digger_WPF {
                             while((count = zipInputStream.Read(data, 0, data.Length)) > 0) {
                                 bytestream.Write(data, 0, count);
                             }
-                            data = bytestream.GetBuffer();
-                            count = (int)bytestream.Length;
                             bytestream.Position = 0;
                             System.IO.BinaryReader sr = new System.IO.BinaryReader(bytestream);
-                            byte[] sdata = null;
-                            sdata = isIn(sr);
+                            byte[] sdata = isIn(sr);
                             sr.Close();
                             bytestream.Close();
-                            data = null;
-                            bytestream = null;
-                            sr = null;
                             if(sdata != null) {
                                 // create dirs
                                 write(destdir);
@@ -199,17 +193,11 @@ namespace Class_Digger_WPF {
                             while((count = zipInputStream.Read(data, 0, data.Length)) > 0) {
                                 bytestream.Write(data, 0, count);
                             }
-                            data = bytestream.GetBuffer();
-                            count = (int)bytestream.Length;
                             bytestream.Position = 0;
                             System.IO.BinaryReader sr = new System.IO.BinaryReader(bytestream);
-                            byte[] sdata = null;
-                            sdata = isIn(sr);
+                            byte[] sdata = isIn(sr);
                             sr.Close();
                             bytestream.Close();
-                            data = null;
-                            bytestream = null;
-                            sr = null;
                             if(sdata != null) {
                                 // create dirs
                                 write(destdir);
@@ -305,8 +293,7 @@ namespace Class_Digger_WPF {
                     }
                     return null;
                 }
-                System.IO.FileStream fos = System.IO.File.Open(path.Replace('/','\\'), System.IO.FileMode.Create);
-                return fos;
+                return System.IO.File.Open(path.Replace('/','\\'), System.IO.FileMode.Create);
             } catch(System.Exception) {
                 return null;
             }
@@ -364,16 +351,16 @@ namespace Class_Digger_WPF {
                     if (c == remove.Length) {
                         try {
                             pos = i;
-                            byte[] replaced = new byte[b.Length - ((int)remove.Length - (int)value.Length)];
+                            byte[] replaced = new byte[b.Length - (remove.Length - value.Length)];
                             for (int j = 0; j < pos - 1; j++) {
                                 replaced[j] = b[j];
                             }
-                            replaced[pos - 1] = 0x12;
+                            replaced[pos - 1] = (byte)value.Length;
                             for (int j = 0; j < value.Length; j++) {
                                 replaced[pos + j] = value[j];
                             }
                             for (int j = 0; j < b.Length - i - remove.Length; j++) {
-                                replaced[pos + j + (int)value.Length] = b[pos + remove.Length + j];
+                                replaced[pos + j + value.Length] = b[pos + remove.Length + j];
                             }
                             return replaced;
                         } catch(System.Exception ex) {
